@@ -195,10 +195,16 @@ namespace ResourceBuilder_Net_Resourcer
 					}
 					enumerator = IER.GetEnumerator();
 					bIsReadOnly = true;
+					//resources of a satellite assembly take its culture, the invariant "" for others
+					ReadReasources(enumerator);
+					foreach (ResourceItem ri in ResourceItems)
+						ri.ResCulture = OpenFileAssembly.GetName().CultureInfo;
+					return true;
 				}
 				else
 				{
 					fResourceReader = null;
+					FileName = Path.GetFullPath(FileName);
 					//remember current folder
 					string path = System.IO.Directory.GetCurrentDirectory();
 					//relative links in the .resx file are resolved from its folder
@@ -616,7 +622,7 @@ namespace ResourceBuilder_Net_Resourcer
 			rw.AddResource(sDummy, sDummy);
 			rw.Generate();
 			rw.Close();
-			ms.Position = 0;
+			ms = new MemoryStream(ms.ToArray());
 			fResXReader = new ResXResourceReader(ms);
 			ReadReasources(fResXReader.GetEnumerator());
 			//delete the added dummy
@@ -644,7 +650,7 @@ namespace ResourceBuilder_Net_Resourcer
 			rw.AddResource(sDummy, sDummy);
 			rw.Generate();
 			rw.Close();
-			ms.Position = 0;
+			ms = new MemoryStream(ms.ToArray());
 			fResourceReader = new ResourceReader(ms);
 			ReadReasources(fResourceReader.GetEnumerator());
 			//delete the added dummy
