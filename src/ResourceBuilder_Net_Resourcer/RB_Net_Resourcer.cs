@@ -125,6 +125,8 @@ namespace ResourceBuilder_Net_Resourcer
 			try
 			{
 				IDictionaryEnumerator enumerator = null;
+				//culture of a loaded assembly: a satellite's own, the invariant "" for others
+				System.Globalization.CultureInfo culture = null;
 				if (Path.GetExtension(FileName).ToLower() == ".resources")
 				{
 					//compiled binary resource file
@@ -195,11 +197,7 @@ namespace ResourceBuilder_Net_Resourcer
 					}
 					enumerator = IER.GetEnumerator();
 					bIsReadOnly = true;
-					//resources of a satellite assembly take its culture, the invariant "" for others
-					ReadReasources(enumerator);
-					foreach (ResourceItem ri in ResourceItems)
-						ri.ResCulture = OpenFileAssembly.GetName().CultureInfo;
-					return true;
+					culture = OpenFileAssembly.GetName().CultureInfo;
 				}
 				else
 				{
@@ -218,6 +216,8 @@ namespace ResourceBuilder_Net_Resourcer
 				}
 				//the new resource list can be kept in "ResourceItems" and used now
 				ReadReasources(enumerator);
+				foreach (ResourceItem ri in ResourceItems)
+					ri.ResCulture = culture;
 				return true;
 			}
 			catch
