@@ -22,7 +22,7 @@ namespace Example
 				string name, type;
 				resourcer.ResourceName(i, out name);
 				resourcer.ResourceType(i, out type);
-				//the size of a cursor needs Windows' icon handles: Mono's libgdiplus crashes there
+				//the size of a cursor needs Windows' icon handles: Mono has no user32 for them
 				object size = type == "System.Windows.Forms.Cursor" ? (object)"" : resourcer.ResourceSize(i);
 				Console.WriteLine("{0}\t{1}\t{2}\t{3}", name, type, size, resourcer.ResourceCulture(i));
 			}

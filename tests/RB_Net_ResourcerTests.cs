@@ -9,7 +9,7 @@ namespace ResourceBuilder_Net_Resourcer.Tests
 	/// <summary>
 	/// One test for each job of RB_Net_Resourcer, called as the COM host calls it,
 	/// then the rules and error paths those jobs rest on.
-	/// No test asks ResourceSize or ResourceData of a cursor: under Mono that crashes.
+	/// No test asks ResourceSize or ResourceData of a cursor: that needs Windows' user32, which Mono lacks.
 	/// </summary>
 	public class RB_Net_ResourcerTests : IDisposable
 	{
@@ -164,6 +164,10 @@ namespace ResourceBuilder_Net_Resourcer.Tests
 			Assert.Equal("RB_STRRAW_text", DataOf("String"));
 			Assert.Equal(Convert.ToBase64String(BitConverter.GetBytes(1L << 40)), DataOf("Int64"));
 			Assert.Equal(Convert.ToBase64String(File.ReadAllBytes(Data("tiny.bmp"))), DataOf("DataFromFile"));
+			//the loaded file is let go: it can be saved over (Mono can't write back a cursor read from a .resources)
+			res.DeleteResource("Cursor");
+			res.DeleteResource("CursorFromFile");
+			Assert.True(res.Save(file));
 		}
 
 		[Fact]

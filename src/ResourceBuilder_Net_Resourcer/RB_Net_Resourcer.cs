@@ -53,6 +53,12 @@ namespace ResourceBuilder_Net_Resourcer
 		extern static bool DestroyIcon(IntPtr handle);
 
 		/// <summary>
+		/// Copies an icon or cursor, so that the copy is destroyed and not its owner's handle
+		/// </summary>
+		[DllImport("user32.dll", CharSet = CharSet.Auto)]
+		extern static IntPtr CopyIcon(IntPtr handle);
+
+		/// <summary>
 		/// Method to add a resource to the resource in memory.
 		/// The added resource must be saved using the Save() function to
 		/// get permanently
@@ -216,6 +222,9 @@ namespace ResourceBuilder_Net_Resourcer
 				}
 				//the new resource list can be kept in "ResourceItems" and used now
 				ReadReasources(enumerator);
+				//the compiled file is read: let it go, so it can be saved over or loaded again
+				if (fResourceReader != null)
+					fResourceReader.Close();
 				foreach (ResourceItem ri in ResourceItems)
 					ri.ResCulture = culture;
 				return true;
@@ -455,7 +464,7 @@ namespace ResourceBuilder_Net_Resourcer
 					return ms3.Length;
 				case "System.Windows.Forms.Cursor":
 					Object ptr = ((Cursor) o).Handle;
-					Icon i2 = Icon.FromHandle((IntPtr) ptr);
+					Icon i2 = Icon.FromHandle(CopyIcon((IntPtr) ptr));
                     Stream ms4 = new MemoryStream();
 					i2.Save(ms4);
                     long len = ms4.Length;
@@ -537,7 +546,7 @@ namespace ResourceBuilder_Net_Resourcer
 					break;
 				case "System.Windows.Forms.Cursor":
 					Object ptr = ((Cursor) o).Handle;
-					Icon i2 = Icon.FromHandle((IntPtr) ptr);
+					Icon i2 = Icon.FromHandle(CopyIcon((IntPtr) ptr));
 					Stream ms4 = new MemoryStream();
 					i2.Save(ms4);
 					ms4.Position = 0;
