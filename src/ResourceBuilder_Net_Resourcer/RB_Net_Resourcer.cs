@@ -73,7 +73,7 @@ namespace ResourceBuilder_Net_Resourcer
 			ResourceItems.Add(ri);
 		}
 
-		private void ReadReasources(IDictionaryEnumerator enumerator)
+		private void ReadResources(IDictionaryEnumerator enumerator)
 		{
 			//clear resource in memory
 			this.Clear();
@@ -221,7 +221,7 @@ namespace ResourceBuilder_Net_Resourcer
 					System.IO.Directory.SetCurrentDirectory(path);
 				}
 				//the new resource list can be kept in "ResourceItems" and used now
-				ReadReasources(enumerator);
+				ReadResources(enumerator);
 				//the compiled file is read: let it go, so it can be saved over or loaded again
 				if (fResourceReader != null)
 					fResourceReader.Close();
@@ -633,7 +633,7 @@ namespace ResourceBuilder_Net_Resourcer
 			rw.Close();
 			ms = new MemoryStream(ms.ToArray());
 			fResXReader = new ResXResourceReader(ms);
-			ReadReasources(fResXReader.GetEnumerator());
+			ReadResources(fResXReader.GetEnumerator());
 			//delete the added dummy
 			DeleteResource(sDummy);
 			this.bIsReadOnly = false;
@@ -661,7 +661,7 @@ namespace ResourceBuilder_Net_Resourcer
 			rw.Close();
 			ms = new MemoryStream(ms.ToArray());
 			fResourceReader = new ResourceReader(ms);
-			ReadReasources(fResourceReader.GetEnumerator());
+			ReadResources(fResourceReader.GetEnumerator());
 			//delete the added dummy
 			DeleteResource(sDummy);
 			this.bIsReadOnly = false;
