@@ -108,7 +108,7 @@ namespace ResourceBuilder_Net_Resourcer
 		public void IsValidAssembly(string FileName, out byte IsValid )
 		{
 			try{
-				Assembly ass = Assembly.LoadFrom(FileName);
+				Assembly.LoadFrom(FileName);
 				IsValid = 1;
 			}
 			catch{
@@ -148,7 +148,7 @@ namespace ResourceBuilder_Net_Resourcer
 					{
 						OpenFileAssembly = Assembly.LoadFrom(FileName);
 					}
-					catch (BadImageFormatException ex)
+					catch (BadImageFormatException)
 					{
 						//not a .NET assembly
 						return false;
@@ -156,7 +156,7 @@ namespace ResourceBuilder_Net_Resourcer
 	
 					string[] ResourceNames = OpenFileAssembly.GetManifestResourceNames();
 					//fill internal class holding the embedded resources
-					InternalExeResource IER = new InternalExeResource((Int32)0);
+					InternalExeResource IER = new InternalExeResource(0);
 
 					foreach (string s in ResourceNames)
 					{
@@ -173,7 +173,7 @@ namespace ResourceBuilder_Net_Resourcer
                                 obj = new Icon(Str);
                             else if (Ext == ".cur")
                                 obj = new Cursor(Str);
-							else if(Path.GetExtension(s).ToLower() == ".resources")
+							else if(Ext == ".resources")
 							{
 								//embedded binary .resources file: add each of its entries
 								ResourceReader SubResReader;
@@ -344,8 +344,7 @@ namespace ResourceBuilder_Net_Resourcer
 			switch (o.GetType().FullName)
 			{
 				case "System.String":
-					string s = System.Text.Encoding.Unicode.GetString(Data);
-					((ResourceItem)ResourceItems[index]).Value = s;
+					((ResourceItem)ResourceItems[index]).Value = System.Text.Encoding.Unicode.GetString(Data);
 					break;
 				case "System.Drawing.Image":
 					((ResourceItem)ResourceItems[index]).Value = Image.FromStream(StreamFromData(Data));
@@ -463,8 +462,7 @@ namespace ResourceBuilder_Net_Resourcer
 					i.Save(ms3);
 					return ms3.Length;
 				case "System.Windows.Forms.Cursor":
-					Object ptr = ((Cursor) o).Handle;
-					Icon i2 = Icon.FromHandle(CopyIcon((IntPtr) ptr));
+					Icon i2 = Icon.FromHandle(CopyIcon(((Cursor) o).Handle));
                     Stream ms4 = new MemoryStream();
 					i2.Save(ms4);
                     long len = ms4.Length;
@@ -545,8 +543,7 @@ namespace ResourceBuilder_Net_Resourcer
 					ms3.Read(by, 0, (int)ms3.Length);
 					break;
 				case "System.Windows.Forms.Cursor":
-					Object ptr = ((Cursor) o).Handle;
-					Icon i2 = Icon.FromHandle(CopyIcon((IntPtr) ptr));
+					Icon i2 = Icon.FromHandle(CopyIcon(((Cursor) o).Handle));
 					Stream ms4 = new MemoryStream();
 					i2.Save(ms4);
 					ms4.Position = 0;
@@ -606,8 +603,7 @@ namespace ResourceBuilder_Net_Resourcer
 			Object obj = ((ResourceItem)ResourceItems[index]).Value;
 			if (obj == null) 
 				return;
-			System.Type r = obj.GetType();
-			TypeName = r.FullName;
+			TypeName = obj.GetType().FullName;
 		}
 
 		/// <summary>
